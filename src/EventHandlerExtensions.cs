@@ -3,13 +3,13 @@ using System.Threading.Tasks;
 
 namespace Utils
 {
-    public class EventHandlerExtensions
+    public static class EventHandlerExtensions
     {
         /// <summary>
         /// The handler runs on a thread-pool task, so the caller never waits on it and never sees
         /// its exceptions.
         /// </summary>
-        public static void SafeInvoke<T>(EventHandler<T> evt, object sender, T e) where T : EventArgs
+        public static void SafeInvoke<T>(this EventHandler<T> evt, object sender, T e) where T : EventArgs
         {
             // The delegate is copied so the null check and the call use the same handler.
             EventHandler<T> event_copy = evt;
@@ -20,7 +20,7 @@ namespace Utils
             }
         }
 
-        public static void SafeInvoke<T>(Action<T> evt, T parameter)
+        public static void SafeInvoke<T>(this Action<T> evt, T parameter)
         {
             var event_copy = evt;
             if (null != event_copy)
@@ -30,7 +30,7 @@ namespace Utils
             }
         }
 
-        public static void SafeInvoke(Action evt)
+        public static void SafeInvoke(this Action evt)
         {
             var event_copy = evt;
             if (null != event_copy)

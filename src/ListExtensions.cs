@@ -14,7 +14,7 @@ namespace Utils {
         /// <summary>
         /// Check whether two lists have the same elements, in any order
         /// </summary>
-        public static bool ContentMatchesNotConsideringOrder<T>(List<T> list_a, List<T> list_b) {
+        public static bool ContentMatchesNotConsideringOrder<T>(this List<T> list_a, List<T> list_b) {
             bool match = false;
             // A null on either side is reported as no match.
             if (list_a == null || list_b == null) {
@@ -46,7 +46,7 @@ namespace Utils {
         /// <summary>
         /// Check whether two lists have the same elements, in the same order
         /// </summary>
-        public static bool ContentMatchesInOrder<T>(List<T> list_a, List<T> list_b) {
+        public static bool ContentMatchesInOrder<T>(this List<T> list_a, List<T> list_b) {
             bool match = false;
             // Throws if either list is null, unlike the unordered version. Calls Equals on item_a,
             // so a null element in list_a throws.

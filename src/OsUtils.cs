@@ -311,8 +311,8 @@ namespace Utils
 
         public static long SysTickCountGetDifference(int future, int past)
         {
-            // Wrap example: past = int.MaxValue - 10 and future = int.MinValue + 5 give 10 + 5 =
-            // 15.
+            // Wrap example: past = int.MaxValue - 10 and future = int.MinValue + 5 give 10 + 1 +
+            // 5 = 16, the step from MaxValue to MinValue counting one.
             long ms_diff = long.MaxValue; 
 
             // the counter wrapped, then its a overflow, there was almost
@@ -320,11 +320,11 @@ namespace Utils
 
             if ((future < 0) && (past > 0))
             {
-                ms_diff = int.MaxValue - past + Math.Abs(int.MinValue - future);
+                ms_diff = (long)int.MaxValue - past + 1 + ((long)future - int.MinValue);
             }
             else
             {
-                ms_diff = future - past;
+                ms_diff = (long)future - past;
             }
 
             return ms_diff;

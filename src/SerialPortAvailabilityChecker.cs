@@ -1,7 +1,7 @@
 using System;
 using System.IO.Ports;
 using System.Threading;
-using DataUtils;
+using static Utils.DataUtils;
 using static Utils.Waiter;
 
 namespace Utils

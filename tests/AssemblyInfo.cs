@@ -1,0 +1,4 @@
+using Xunit;
+
+// WinForms under Mono and the EventLogger singleton are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
