@@ -175,6 +175,7 @@ public partial class FormLogDebugTracesConf : Form
 
         GuiUtils.SetText(textBoxLogFolder, EventLogger.Instance.LogsPath);
         GuiUtils.SetText(textBoxManualFilePattern, EventLogger.Instance.LogFileNamePattern);
+        GuiUtils.SetText(labelActualCurrentSize, EventLogger.Instance.FileSize.ToString());
 
         // Shown in MiB when the limit is at least 1 MiB, otherwise in KiB. Example: 1.5 MiB shows
         // as 1 MiB (the cast truncates), and 512 KiB shows as 512 KiB.
