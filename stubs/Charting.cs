@@ -23,13 +23,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public enum SeriesChartType
     {
-        Point,
-        Line,
-        Spline,
         Column,
-        Bar,
-        Area,
-        Pie
+        Line
     }
 
     public class Chart : Control
