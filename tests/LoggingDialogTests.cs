@@ -31,7 +31,7 @@ namespace Utils.Tests
             Assert.Equal("KiB", units.SelectedItem);
 
             // One by one, then None and All.
-            traces.CheckState = CheckState.Unchecked;
+            Gui.Click(traces);
             Assert.False(logger.LogsTraces);
             Gui.ClickLink(Gui.Find<LinkLabel>(form, "linkLabelEventsNone"));
             Assert.False(logger.IsLogging);
@@ -45,6 +45,7 @@ namespace Utils.Tests
             Assert.Equal(ByteSize.FromKibiBytes(3), logger.MaxFileSize);
             units.SelectedIndex = 1;
             Assert.Equal(ByteSize.FromMebiBytes(3), logger.MaxFileSize);
+            form.Close();
         }
 
         [Fact]
@@ -81,6 +82,7 @@ namespace Utils.Tests
             advanced.Checked = false;
             Assert.Equal("event_log_{date:yyyyMMdd}.log", logger.LogFileNamePattern);
             Assert.False(warning.Visible);
+            form.Close();
         }
     }
 }
