@@ -6,15 +6,6 @@ namespace Utils.FileSystem
 {
     public class WatchedFolderContentChangedEventArgs : EventArgs
     {
-        /// <summary>
-        /// Full path of the entry that was created, changed, deleted or renamed.
-        /// </summary>
-        public string path;
-
-        public WatchedFolderContentChangedEventArgs(string path_)
-        {
-            path = path_;
-        }
     }
 
     /// <summary>
@@ -66,7 +57,7 @@ namespace Utils.FileSystem
 
         private void _watcher_OnEvent(object sender, FileSystemEventArgs e)
         {
-            OnLocalFolderContentChanged?.Invoke(new WatchedFolderContentChangedEventArgs(e.FullPath));
+            OnLocalFolderContentChanged?.Invoke(new WatchedFolderContentChangedEventArgs());
         }
     }
 }
