@@ -9,10 +9,10 @@ public static class EnumExtensions
     public static string GetDescription(this Enum enumValue)
     {
         // A value that is not a single named member, such as a combined flag, gives a null field
-        // here.
+        // here, and falls back to ToString().
         var field = enumValue.GetType().GetField(enumValue.ToString());
 
-        var attr = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
+        var attr = (DescriptionAttribute[])field?.GetCustomAttributes(typeof(DescriptionAttribute), false);
 
         if (attr is not null && 0 < attr.Length)
             return attr[0].Description;

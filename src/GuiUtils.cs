@@ -1555,9 +1555,9 @@ namespace Utils
         /// <returns></returns>
         public static bool ListBoxClearSelection(System.Windows.Forms.ListBox ctrl)
         {
-            // Passes Count, an index one past the last item; in multi-select modes no index
+            // Passes -1: single selection takes it as no selection; in multi-select modes no index
             // matches, so the loop deselects every item.
-            return ListBoxSetSelectedIndex(ctrl, ctrl.Items.Count);
+            return ListBoxSetSelectedIndex(ctrl, -1);
         }
 
         /// <summary>

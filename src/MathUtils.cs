@@ -55,8 +55,8 @@ namespace Utils {
         public static bool DoublesMatchToDecimalTruncated(double number1, double number2, int decimal_num) {
             bool result = false;
 
-            // Zero has sign 0, so 0 and -0.0001 count as different.
-            if (System.Math.Sign(number1) != System.Math.Sign(number2)) {
+            // Numbers of different signs never match
+            if (number1 * number2 < 0) {
                 return result;
             }
 
@@ -118,13 +118,13 @@ namespace Utils {
         }
 
         public static double RoundDown(double number, int decimalPlaces) {
-            // Binary scaling can shift exact decimals by one step. For example, 2.3 times 100 can
-            // floor to 229.
-            return System.Math.Floor(number * System.Math.Pow(10, decimalPlaces)) / System.Math.Pow(10, decimalPlaces);
+            // Rounding to 9 places absorbs the binary error of the scaling. For example, 2.3 times
+            // 100 gives 229.99999999999997, which would floor to 229.
+            return System.Math.Floor(System.Math.Round(number * System.Math.Pow(10, decimalPlaces), 9)) / System.Math.Pow(10, decimalPlaces);
         }
 
         public static double RoundUp(double number, int decimalPlaces) {
-            return System.Math.Ceiling(number * System.Math.Pow(10, decimalPlaces)) / System.Math.Pow(10, decimalPlaces);
+            return System.Math.Ceiling(System.Math.Round(number * System.Math.Pow(10, decimalPlaces), 9)) / System.Math.Pow(10, decimalPlaces);
         }
 
         public static bool DoubleGet(object value, out double result) {
@@ -232,6 +232,10 @@ namespace Utils {
 
                     if (value >= range_max) {
                         break;
+                    }
+
+                    if (value <= range_min) {
+                        continue;
                     }
 
                     retList.Add(value);

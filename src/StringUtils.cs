@@ -127,7 +127,7 @@ namespace Utils
                                                 
             for ( ; (i < values.Length) ; i++)
             {
-                if (i > 0)
+                if (current_value_num++ > 0)
                 {
                     builder.Append('\t');
                 }

@@ -116,7 +116,8 @@ namespace Utils.Tests
         [Fact]
         public void DoubleMatches_SignZeroAndNegativeDecimals()
         {
-            Assert.False(MathUtils.DoublesMatchToDecimalTruncated(0, -0.0001, 2));
+            Assert.True(MathUtils.DoublesMatchToDecimalTruncated(0, -0.0001, 2));
+            Assert.True(MathUtils.DoublesMatch(Math.Sin(Math.PI), 0.0, 6));
             Assert.False(MathUtils.DoublesMatchToDecimalTruncated(0.5, -0.5, 0));
             Assert.True(MathUtils.DoublesMatchToDecimalTruncated(1234, 1299, -2));
             Assert.False(MathUtils.DoublesMatchToDecimalTruncated(1234, 1334, -2));
@@ -137,6 +138,8 @@ namespace Utils.Tests
             Assert.Equal(2.0, slope, 9);
             Assert.Equal(1.23, MathUtils.RoundDown(1.239, 2), 9);
             Assert.Equal(1.24, MathUtils.RoundUp(1.231, 2), 9);
+            Assert.Equal(2.3, MathUtils.RoundDown(2.3, 2), 9);
+            Assert.Equal(1.1, MathUtils.RoundUp(1.1, 2), 9);
             Assert.True(MathUtils.DoubleGet("1,234.5", out double parsed));
             Assert.Equal(1234.5, parsed);
             Assert.True(MathUtils.DoubleGetInvariant("-2.5", out double negative));
@@ -145,6 +148,7 @@ namespace Utils.Tests
             Assert.Equal(42, i);
             Assert.Equal(new List<double> { 1, 5.5, 10, 20 }, MathUtils.ExtractPointDecadeDouble(1, 20, 2));
             Assert.Equal(new List<float> { 1, 5.5f, 10, 20 }, MathUtils.ExtractPointDecadeFloat(1, 20, 2));
+            Assert.Equal(new List<double> { 7, 10, 50 }, MathUtils.ExtractPointDecadeDouble(7, 50, 2));
         }
 
         [Fact]
@@ -194,7 +198,7 @@ namespace Utils.Tests
             Assert.Equal(default(Mode), EnumExtensions.GetValueFromDescription<Mode>("Missing"));
             // A member with a Description is found by it alone, not by its name.
             Assert.Equal(default(Mode), EnumExtensions.GetValueFromDescription<Mode>("Fast"));
-            Assert.Throws<NullReferenceException>(() => ((Mode)3).GetDescription());
+            Assert.Equal("3", ((Mode)3).GetDescription());
         }
     }
 

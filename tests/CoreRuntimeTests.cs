@@ -123,6 +123,7 @@ namespace Utils.Tests
             Assert.Equal("a_b_", StringUtils.MakeValidFileName("a/\0b."));
             Assert.Equal("1, 2", StringUtils.StringifyList(new List<int> { 1, 2 }, ", "));
             Assert.Equal("1\t2" + Environment.NewLine + "3", StringUtils.TabulateValues(new List<int> { 1, 2, 3 }, new[] { 2, 1 }).TrimEnd());
+            Assert.Equal("1\t2\t3" + Environment.NewLine + "4\t5" + Environment.NewLine + "6\t7", StringUtils.TabulateValues(new[] { "1", "2", "3", "4", "5", "6", "7" }, new[] { 3, 2 }));
             Assert.Equal("123", StringUtils.RemoveNonNumericChars("a1b2c3"));
             Assert.Equal("0aF", StringUtils.RemoveNonHexChars("0xaFg"));
             Assert.Equal("a b-_1", StringUtils.RemoveNonAlphanumericChars("a b-_1!?"));

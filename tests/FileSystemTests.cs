@@ -30,6 +30,11 @@ namespace Utils.Tests
             Assert.True(SpinWait.SpinUntil(() => contents.folder_content.filtered_content.files.Contains(added), 10000));
             Assert.True(SpinWait.SpinUntil(() => { lock (updates) return updates.Any(u => u.files.Contains(added)); }, 5000));
             Assert.Equal(folder.path, contents.path);
+
+            // The finalizer's EventsPause may run after the runtime has finalized the watcher.
+            var watched = new WatchedFolder(folder.path, false, "");
+            ((IDisposable)typeof(WatchedFolder).GetField("_watcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(watched)).Dispose();
+            watched.EventsPause();
         }
     }
 

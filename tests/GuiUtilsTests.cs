@@ -170,6 +170,8 @@ namespace Utils.Tests
             Assert.Equal(new object[] { "p", "r" }, c.list.Items.Cast<object>());
             Assert.True(GuiUtils.ListBoxSetSelectedIndex(c.list, 1));
             Assert.True(GuiUtils.ListBoxEnsureSelectedIsVisible(c.list));
+            Assert.True(GuiUtils.ListBoxClearSelection(c.list));
+            Assert.Equal(-1, c.list.SelectedIndex);
             c.list.SelectionMode = SelectionMode.MultiExtended;
             c.list.SetSelected(0, true);
             Assert.True(GuiUtils.ListBoxClearSelection(c.list));

@@ -46,6 +46,13 @@ namespace Utils.Tests
             units.SelectedIndex = 1;
             Assert.Equal(ByteSize.FromMebiBytes(3), logger.MaxFileSize);
             form.Close();
+
+            // Opening the dialog again shows the limit and leaves it as it is.
+            using var again = new FormLogDebugTracesConf();
+            again.Show();
+            Assert.True(Gui.PumpUntil(() => Gui.Find<NumericUpDown>(again, "numericUpDownMaxSize").Value == 3));
+            Assert.Equal(ByteSize.FromMebiBytes(3), logger.MaxFileSize);
+            again.Close();
         }
 
         [Fact]
@@ -68,6 +75,9 @@ namespace Utils.Tests
             presets.SelectedItem = "event_log.log";
             Assert.Equal(folder.path + "/event_log.log", logger.FilePath);
             Assert.True(warning.Visible);
+            // The logger's change notice refills the dialog, and the warning stays.
+            Assert.True(Gui.PumpUntil(() => manual.Text == "event_log.log"));
+            Assert.True(warning.Visible);
 
             advanced.Checked = true;
             Assert.False(presets.Enabled);
@@ -82,6 +92,12 @@ namespace Utils.Tests
             advanced.Checked = false;
             Assert.Equal("event_log_{date:yyyyMMdd}.log", logger.LogFileNamePattern);
             Assert.False(warning.Visible);
+
+            // With the combo already on the first preset, hiding the advanced options writes it.
+            advanced.Checked = true;
+            manual.Text = "bar.txt";
+            Gui.Find<CheckBox>(form, "checkBoxShowAdvancedOptions").Checked = false;
+            Assert.Equal("event_log_{date:yyyyMMdd}.log", logger.LogFileNamePattern);
             form.Close();
         }
     }

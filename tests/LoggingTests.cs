@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading;
 using ByteSizeLib;
 using Utils.FileSystem;
 using Utils.Logging;
@@ -65,6 +66,40 @@ namespace Utils.Tests
             string current = File.ReadAllText(logger.FilePath);
             Assert.DoesNotContain("line 0", current);
             Assert.Contains("line 4", current);
+        }
+
+        [Fact]
+        public void LogsPathChange_WatchesTheNewFileAndAnEmptyFolderKeepsTheOld()
+        {
+            using var folder = new TempFolder();
+            using var other = new TempFolder();
+            EventLogger logger = UseLogger(folder.path);
+            int changes = 0;
+            Action on_change = () => Interlocked.Increment(ref changes);
+            logger.OnContentChanged += on_change;
+            try
+            {
+                logger.LogsPath = other.path;
+                Logger.Trace("in the new folder");
+                logger.Flush();
+                Assert.StartsWith(other.path, logger.FilePath);
+                Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref changes) > 0, 5000));
+
+                // An empty folder keeps the file, with no error line queued for each line written.
+                string kept = logger.FilePath;
+                logger.LogsPath = "";
+                Logger.Trace("while empty");
+                logger.Flush();
+                Assert.Equal(2, File.ReadAllLines(kept).Length);
+                logger.LogsPath = folder.path;
+                Logger.Trace("back");
+                logger.Flush();
+                Assert.Contains("back", File.ReadAllText(Path.Combine(folder.path, Path.GetFileName(kept))));
+            }
+            finally
+            {
+                logger.OnContentChanged -= on_change;
+            }
         }
     }
 }

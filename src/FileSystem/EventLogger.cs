@@ -127,15 +127,6 @@ public event Action<LoggerConfig>? OnConfigChanged;
         _config.LogDirectory = _config.GetResolvedLogDirectory();
         UpdateFilePath();
         _file_size = ByteSizeLib.ByteSize.FromBytes(FileUtils.FileSize(_file_path));
-        if (_file_watcher != null)
-        {
-            _file_watcher.OnContentChanged -= File_watcher_OnContentChanged;
-            _file_watcher.Dispose();
-        }
-        // The old watcher is detached and disposed first, so events for the previous file no
-        // longer update _file_size.
-        _file_watcher = new WatchedFile(_file_path);
-        _file_watcher.OnContentChanged += File_watcher_OnContentChanged;
         NotifyConfigChanges();
     }
 
@@ -329,20 +320,20 @@ public event Action<LoggerConfig>? OnConfigChanged;
 
     private void UpdateFilePath()
     {
-        var dir = _config.GetResolvedLogDirectory();
-        if (!Directory.Exists(dir))
-            Directory.CreateDirectory(dir);
-        // The file name depends on the current date, so this path changes when the date changes.
-        // The directory is checked on every call for that reason.
-        var path = _config.GetResolvedFilePath();
+        string path;
         try
         {
-            path = Path.GetFullPath(path);
+            var dir = _config.GetResolvedLogDirectory();
+            if (!Directory.Exists(dir))
+                Directory.CreateDirectory(dir);
+            // The file name depends on the current date, so this path changes when the date
+            // changes. The directory is checked on every call for that reason.
+            path = Path.GetFullPath(_config.GetResolvedFilePath());
         }
-        catch (ArgumentException ex)
+        catch (ArgumentException)
         {
-            Utils.Logging.Logger.Error(ex);
-            // An invalid path keeps the previous _file_path.
+            // An invalid path, such as an empty folder, keeps the previous _file_path. Nothing is
+            // logged: the writer calls this before every line, so each line would queue another.
             return;
         }
 
@@ -358,6 +349,15 @@ public event Action<LoggerConfig>? OnConfigChanged;
             }
             catch (IOException) { /* file may be locked */ }
             _file_size = ByteSizeLib.ByteSize.FromBytes(Utils.FileSystem.FileUtils.FileSize(_file_path));
+            // The old watcher is detached and disposed first, so events for the previous file no
+            // longer update _file_size.
+            if (_file_watcher != null)
+            {
+                _file_watcher.OnContentChanged -= File_watcher_OnContentChanged;
+                _file_watcher.Dispose();
+            }
+            _file_watcher = new WatchedFile(_file_path);
+            _file_watcher.OnContentChanged += File_watcher_OnContentChanged;
         }
     }
 

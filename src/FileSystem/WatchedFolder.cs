@@ -17,6 +17,7 @@ namespace Utils.FileSystem
         private readonly FileSystemWatcher _watcher;
         private readonly bool _monitor_subfolders;
         private readonly string _file_filter;
+        private bool _paused;
 
         public event Action<WatchedFolderContentChangedEventArgs> OnLocalFolderContentChanged;
 
@@ -50,14 +51,18 @@ namespace Utils.FileSystem
                 Directory.GetDirectories(path, "*", option).ToList());
         }
 
+        /// <summary>
+        /// Only sets a flag: a finalizer calls it, when the watcher may already be finalized.
+        /// </summary>
         public void EventsPause()
         {
-            _watcher.EnableRaisingEvents = false;
+            _paused = true;
         }
 
         private void _watcher_OnEvent(object sender, FileSystemEventArgs e)
         {
-            OnLocalFolderContentChanged?.Invoke(new WatchedFolderContentChangedEventArgs());
+            if (!_paused)
+                OnLocalFolderContentChanged?.Invoke(new WatchedFolderContentChangedEventArgs());
         }
     }
 }

@@ -128,6 +128,7 @@ public partial class FormLogDebugTracesConf : Form
         textBoxLogFolder.TextChanged -= textBoxLogFolder_TextChanged;
         textBoxManualFilePattern.TextChanged -= textBoxManualFilePattern_TextChanged;
         numericUpDownMaxSize.ValueChanged -= numericUpDownMaxSize_ValueChanged;
+        comboBoxUnits.SelectedIndexChanged -= comboBoxUnits_SelectedIndexChanged;
     }
 
     private void SubscribeControlEvents()
@@ -140,6 +141,7 @@ public partial class FormLogDebugTracesConf : Form
         textBoxLogFolder.TextChanged += textBoxLogFolder_TextChanged;
         textBoxManualFilePattern.TextChanged += textBoxManualFilePattern_TextChanged;
         numericUpDownMaxSize.ValueChanged += numericUpDownMaxSize_ValueChanged;
+        comboBoxUnits.SelectedIndexChanged += comboBoxUnits_SelectedIndexChanged;
     }
 
     private void SyncCheckboxesFromEventLogger()
@@ -227,7 +229,7 @@ public partial class FormLogDebugTracesConf : Form
             GuiUtils.SetControlVisibility(textBoxManualFilePattern, false);
             GuiUtils.SetControlVisibility(labelPatternHint, false);
             GuiUtils.SetControlEnabledState(comboBoxFilePatternPreset, true);
-            GuiUtils.SetControlVisibility(labelPatternWarning, false);
+            GuiUtils.SetControlVisibility(labelPatternWarning, !currentPattern.Contains("{date:"));
         }
     }
 
@@ -495,7 +497,7 @@ public partial class FormLogDebugTracesConf : Form
             ReadOnlyCollection<object> presets = GuiUtils.GetComboItems(comboBoxFilePatternPreset);
 
             // Leaving advanced mode with a preset pattern keeps it; a custom pattern is replaced
-            // by the first preset, and this selection change writes that preset to the logger.
+            // by the first preset, which is written to the logger.
             if (presets.Contains(currentPattern))
             {
                 GuiUtils.SetComboSelectedItem(comboBoxFilePatternPreset, currentPattern);
@@ -506,6 +508,9 @@ public partial class FormLogDebugTracesConf : Form
                 if (comboBoxFilePatternPreset.Items.Count > 0)
                 {
                     GuiUtils.SetComboSelectedIndex(comboBoxFilePatternPreset, 0); // OriginalFileNamePattern
+                    // A combo already on index 0 raises no selection change, so the handler is
+                    // called here.
+                    comboBoxFilePatternPreset_SelectedIndexChanged(sender, e);
                 }
             }
 
