@@ -69,6 +69,8 @@ namespace Utils.Tests
             Assert.False(evt.Set());
             var setter = Task.Run(() => { SpinWait.SpinUntil(() => evt.Set(), 5000); });
             Assert.True(evt.WaitOne());
+            // Set marks is_set only after it wakes the wait, so the setter is awaited first.
+            setter.Wait();
             Assert.True(evt.is_set);
         }
 

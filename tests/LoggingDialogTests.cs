@@ -45,6 +45,24 @@ namespace Utils.Tests
             Assert.Equal(ByteSize.FromKibiBytes(3), logger.MaxFileSize);
             units.SelectedIndex = 1;
             Assert.Equal(ByteSize.FromMebiBytes(3), logger.MaxFileSize);
+
+            // With the folder box emptied, "Choose folder..." still opens the folder browser.
+            Gui.Find<TextBox>(form, "textBoxLogFolder").Text = "";
+            Form browser = null;
+            using var timer = new Timer { Interval = 200, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open != form)
+                        browser = open;
+                if (browser == null) return;
+                timer.Stop();
+                foreach (Control button in browser.Controls)
+                    if (button.Text == "Cancel")
+                        Gui.Click(button);
+            };
+            Gui.Click(Gui.Find<Button>(form, "buttonChooseFolder"));
+            Assert.NotNull(browser);
             form.Close();
 
             // Opening the dialog again shows the limit and leaves it as it is.

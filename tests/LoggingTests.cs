@@ -95,6 +95,17 @@ namespace Utils.Tests
                 Logger.Trace("back");
                 logger.Flush();
                 Assert.Contains("back", File.ReadAllText(Path.Combine(folder.path, Path.GetFileName(kept))));
+
+                // So does an empty file name, cleared before a new one is typed.
+                kept = logger.FilePath;
+                logger.LogFileNamePattern = "";
+                Logger.Trace("no name");
+                logger.Flush();
+                Assert.Single(File.ReadAllLines(kept), l => l.Contains("no name"));
+                logger.LogFileNamePattern = "bar.txt";
+                Logger.Trace("named");
+                logger.Flush();
+                Assert.Contains("named", File.ReadAllText(Path.Combine(folder.path, "bar.txt")));
             }
             finally
             {

@@ -323,6 +323,10 @@ public event Action<LoggerConfig>? OnConfigChanged;
         string path;
         try
         {
+            // An empty file name would resolve to the folder itself; like an invalid folder, it
+            // keeps the previous _file_path.
+            if (string.IsNullOrEmpty(_config.LogFileNamePattern))
+                return;
             var dir = _config.GetResolvedLogDirectory();
             if (!Directory.Exists(dir))
                 Directory.CreateDirectory(dir);

@@ -313,7 +313,10 @@ public partial class FormLogDebugTracesConf : Form
     {
         using FolderBrowserDialog folderDialog = new();
         // Set initial directory if it exists
-        string currentPath = EventLogger.Instance.Config.GetResolvedLogDirectory();
+        // An empty folder has no full path and falls back to My Documents like a missing one.
+        string currentPath = string.IsNullOrWhiteSpace(EventLogger.Instance.LogsPath)
+            ? string.Empty
+            : EventLogger.Instance.Config.GetResolvedLogDirectory();
         if (Directory.Exists(currentPath))
             folderDialog.SelectedPath = currentPath;
         else
