@@ -52,6 +52,7 @@ namespace Utils
             // Reset on every wait so a timeout from an earlier call does not leak into this
             // result.
             _timeout_hit = false;
+            _autoreset_is_set = false;
             bool got_signal = false;
 
             using (_ring_ring = new AutoResetEvent(false))
@@ -93,8 +94,13 @@ namespace Utils
             {
                 try
                 {
-                    retVal = _ring_ring.Set();
-                    _autoreset_is_set = true;
+                    lock (this)
+                    {
+                        // is_set tells of a Set call only: the timer's tick marks _timeout_hit
+                        // first, and then leaves is_set false.
+                        _autoreset_is_set = !_timeout_hit;
+                        retVal = _ring_ring.Set();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -110,9 +116,12 @@ namespace Utils
         private void OnTimeoutTimerTick(object source, ElapsedEventArgs e)
         {
             // The flag must be written before signalling, or WaitOne could return before it sees
-            // the timeout.
-            _timeout_hit = true;
-            this.SetAutoResetEvent();
+            // the timeout. A Set that came first wins, and the wait then reports no timeout.
+            lock (this)
+            {
+                _timeout_hit = !_autoreset_is_set;
+                this.SetAutoResetEvent();
+            }
         }
 
     }

@@ -102,7 +102,7 @@ namespace Utils
                 return formattableArg.ToString(format, formatProvider);
             }
             else
-                return arg.ToString();
+                return arg?.ToString() ?? string.Empty;
         }
     }
 }

@@ -7,7 +7,8 @@ public class GuiFontUtils
 {
     /// <summary>
     /// Grows or shrinks the font in 1-point steps until the text just fits, staying between 1 and
-    /// 100 points.
+    /// 100 points. The font's style, such as bold, is kept, and each step's font is disposed once
+    /// replaced.
     /// </summary>
     public static void SizeSetBiggestThatFits(Control control)
     {
@@ -36,18 +37,18 @@ public class GuiFontUtils
                     if (drawingSize.Height > control.Height)
                     {
                         // Too big for the control, back down
-                        newFont = new Font(control.Font.Name, newFont.SizeInPoints - fontSizeInPointChange);
+                        using (Font old = newFont) newFont = new Font(control.Font.Name, old.SizeInPoints - fontSizeInPointChange, control.Font.Style);
                         hit = true;
                     }
                     else
-                        newFont = new Font(control.Font.Name, newFont.SizeInPoints + fontSizeInPointChange);
+                        using (Font old = newFont) newFont = new Font(control.Font.Name, old.SizeInPoints + fontSizeInPointChange, control.Font.Style);
                 }
                 else
                 {
                     if ((drawingSize.Width <= control.Width) && (drawingSize.Height <= control.Height))
                         hit = true;
                     else
-                        newFont = new Font(control.Font.Name, newFont.SizeInPoints - fontSizeInPointChange);
+                        using (Font old = newFont) newFont = new Font(control.Font.Name, old.SizeInPoints - fontSizeInPointChange, control.Font.Style);
                 }
             } while (false == hit && newFont.SizeInPoints > 1 && newFont.SizeInPoints < 100);
 
@@ -91,7 +92,7 @@ public class GuiFontUtils
                 }
                 else
                 {
-                    newFont = new Font(control.Font.Name, newFont.SizeInPoints - fontSizeInPointChange);
+                    using (Font old = newFont) newFont = new Font(control.Font.Name, old.SizeInPoints - fontSizeInPointChange, control.Font.Style);
                 }
             } while (false == hit && newFont.SizeInPoints > 1 && newFont.SizeInPoints < 100);
 

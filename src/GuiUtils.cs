@@ -1100,7 +1100,8 @@ namespace Utils
         public static void RemoveControl(System.Windows.Forms.Control ctrl)
         {
             System.Windows.Forms.Form form;
-            // The out form is used below when the control has no parent.
+            // The out form is used below when the control has no parent. It stays null for a
+            // control with its own handle, such as one already removed, which is then ignored.
             if (!UiElementCanBeManipulated(ctrl, out form))
                 return;
 
@@ -1113,7 +1114,7 @@ namespace Utils
                 else
                     ctrl.Invoke(new RemoveControlDelegate(RemoveControl), ctrl);
             }
-            else
+            else if (form is not null)
             {
                 if (!form.InvokeRequired)
                     form.Controls.Remove(ctrl);
@@ -1831,13 +1832,15 @@ namespace Utils
             // Returns false when the counts differ.
             bool ret = false;
 
-            // A scratch ListView owns the temporary collections and is disposed at the end.
+            // Two scratch ListViews own the temporary collections, one each, since a collection is
+            // a view of its owner's items; both are disposed at the end.
             System.Windows.Forms.ListView lstview = new System.Windows.Forms.ListView();
+            System.Windows.Forms.ListView lstview2 = new System.Windows.Forms.ListView();
 
             if (list1_original.Count == list2_original.Count)
             {
                 System.Windows.Forms.ListView.ListViewItemCollection list1 = new System.Windows.Forms.ListView.ListViewItemCollection(lstview);
-                System.Windows.Forms.ListView.ListViewItemCollection list2 = new System.Windows.Forms.ListView.ListViewItemCollection(lstview);
+                System.Windows.Forms.ListView.ListViewItemCollection list2 = new System.Windows.Forms.ListView.ListViewItemCollection(lstview2);
 
                 for (int i = 0; i < list1_original.Count && i < list2_original.Count; ++i)
                 {
@@ -1887,6 +1890,7 @@ namespace Utils
             {
                 // Disposal errors are swallowed so the result is still returned.
                 lstview.Dispose();
+                lstview2.Dispose();
             }
             catch
             {

@@ -35,8 +35,9 @@ namespace Utils {
             //quality image once it is transformed to the specified size
             gfx.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
-            //now draw our new image onto the graphics object
-            gfx.DrawImage(img, new Point(0, 0));
+            //now draw our new image onto the graphics object, at its pixel size whatever its
+            //resolution
+            gfx.DrawImage(img, new Rectangle(0, 0, img.Width, img.Height));
 
             //dispose of our Graphics object
             gfx.Dispose();
@@ -259,7 +260,8 @@ namespace Utils {
                 int y_offset = margin_px;
 
                 foreach(Bitmap img in source_images) {
-                    g.DrawImage(img, new Point(x_offset, y_offset));
+                    // Drawn at pixel size, as laid out above, whatever the image's resolution.
+                    g.DrawImage(img, new Rectangle(x_offset, y_offset, img.Width, img.Height));
 
                     switch(stacking) {
                         case ImageStacking.Vertical:

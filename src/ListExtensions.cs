@@ -30,7 +30,7 @@ namespace Utils {
                     for (int j = 0; !found && j < remaining.Count; ++j) {
                         T item_a = list_a[i];
                         T item_b = remaining[j];
-                        if (item_a.Equals(item_b)) {
+                        if (Equals(item_a, item_b)) {
                             found = true;
                             remaining.RemoveAt(j);
                         }
@@ -48,14 +48,14 @@ namespace Utils {
         /// </summary>
         public static bool ContentMatchesInOrder<T>(this List<T> list_a, List<T> list_b) {
             bool match = false;
-            // Throws if either list is null, unlike the unordered version. Calls Equals on item_a,
-            // so a null element in list_a throws.
+            // Throws if either list is null, unlike the unordered version. Null elements match
+            // only each other.
             if (list_a.Count == list_b.Count) {
                 match = true;
                 for (int i = 0; match && i < list_a.Count; ++i) {
                     T item_a = list_a[i];
                     T item_b = list_b[i];
-                    match = item_a.Equals(item_b);
+                    match = Equals(item_a, item_b);
                 }
             }
             return match;

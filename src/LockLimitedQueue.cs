@@ -20,32 +20,36 @@ namespace Utils {
 
         public override bool TryEnter() {
             bool acquired = false;
-            // Locking on this makes the count check and increment one step against other TryEnter
-            // calls. A call with an infinite wait blocks every other TryEnter on this object while
-            // it waits.
+            bool admitted;
+            // Only the count check is locked on this, not the wait, so a caller waiting for the
+            // lock holds back no other caller: those past the queue length are refused at once.
+            // Two callers checking at the same moment may both be let in.
             lock(this) {
-                if (counter < _max_queue_len) {
-                    acquired = base.TryEnter();
-                }
-                else {
-                    Logger.Debug($"Queue full ({_max_queue_len} threads), access denied");
-                }
+                admitted = counter < _max_queue_len;
+            }
+            if (admitted) {
+                acquired = base.TryEnter();
+            }
+            else {
+                Logger.Debug($"Queue full ({_max_queue_len} threads), access denied");
             }
             return acquired;
         }
 
         public override bool TryEnter(int timeout_ms) {
             bool acquired = false;
+            bool admitted;
             lock(this) {
-                if (counter < _max_queue_len) {
-                    acquired = base.TryEnter(timeout_ms);
-                    if (!acquired) {
-                        Logger.Debug($"Access denied by timeout");
-                    }
+                admitted = counter < _max_queue_len;
+            }
+            if (admitted) {
+                acquired = base.TryEnter(timeout_ms);
+                if (!acquired) {
+                    Logger.Debug($"Access denied by timeout");
                 }
-                else {
-                    Logger.Debug($"Queue full ({_max_queue_len} threads), access denied");
-                }
+            }
+            else {
+                Logger.Debug($"Queue full ({_max_queue_len} threads), access denied");
             }
             return acquired;
         }

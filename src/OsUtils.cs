@@ -54,8 +54,9 @@ namespace Utils
             
             if (!string.IsNullOrEmpty(dllPath) && File.Exists(dllPath))
             {
-                FileStream fs = new FileStream(dllPath, FileMode.Open,FileAccess.Read);
-                BinaryReader br = new BinaryReader(fs);
+                // Disposed at the end of the block even when a short file makes a read throw.
+                using FileStream fs = new FileStream(dllPath, FileMode.Open,FileAccess.Read);
+                using BinaryReader br = new BinaryReader(fs);
 
                 // The PE header has no fixed position, so its offset must be read from the DOS
                 // header rather than assumed.
@@ -191,14 +192,17 @@ namespace Utils
             
             try
             {
-                var searcher = new System.Management.ManagementObjectSearcher("Select Name from Win32_PnPEntity");
+                using var searcher = new System.Management.ManagementObjectSearcher("Select Name from Win32_PnPEntity");
 
                 if (searcher != null)
                 {
-                    foreach (System.Management.ManagementObject queryObj in searcher.Get())
+                    using var collection = searcher.Get();
+                    foreach (System.Management.ManagementObject queryObj in collection)
                     {
-                        string device_name = queryObj.GetPropertyValue("Name").ToString();
-                        device_list.Add(device_name);
+                        // A device with no name is skipped, and the scan goes on.
+                        string device_name = queryObj.GetPropertyValue("Name")?.ToString();
+                        if (device_name != null)
+                            device_list.Add(device_name);
                     }
                 }
             }
@@ -269,10 +273,9 @@ namespace Utils
         public static string GetAssemblyDirectory()
         {
             string codeBase = Assembly.GetExecutingAssembly().Location;
-            UriBuilder uri = new UriBuilder(codeBase);
-            // Percent escapes in the URI path, such as %20, are turned back into characters before
-            // the directory is taken.
-            string path = Uri.UnescapeDataString(uri.Path);
+            // Location is already a file path, so it is not read as a URI, which would cut it at a
+            // '#' or decode a '%'.
+            string path = codeBase;
 
             return Path.GetDirectoryName(path);
         }

@@ -39,12 +39,17 @@ namespace Utils
 
         public bool IsAvailable()
         {
-            _sp = new SerialPort(name);
+            SerialPort sp;
             // Reset before the thread starts, so a result from an earlier call is never read as
-            // this one's.
-            _is_available = TriStateBool.Unknown;
+            // this one's: a thread left from an earlier call tests its own port, and writes no
+            // state once that port is no longer the current one.
+            lock (this)
+            {
+                sp = _sp = new SerialPort(name);
+                _is_available = TriStateBool.Unknown;
+            }
 
-            Thread thread = new Thread(new ThreadStart(TestAvailability));
+            Thread thread = new Thread(() => TestAvailability(sp));
 
             thread.Start();
 
@@ -68,31 +73,39 @@ namespace Utils
 
         //------------------------------------------
 
-        private void TestAvailability()
+        private void TestAvailability(SerialPort sp)
         {
             // this test blocks when the serial port is not available, and remains blocked
             // being the object unable to release the resource, so we must execute this portion 
             // of code in another thread just in case that it takes too long to try to open
             // the serial port which could bring dllmTune (the plugin host process) to hang
 
+            TriStateBool is_available;
+
             try
             {
-                _sp.Open();
+                sp.Open();
 
-                if (_sp.IsOpen)
+                if (sp.IsOpen)
                 {
-                    _sp.Close();
+                    sp.Close();
 
-                    _is_available = TriStateBool.True;
+                    is_available = TriStateBool.True;
                 }
                 else
                 {
-                    _is_available = TriStateBool.False;
+                    is_available = TriStateBool.False;
                 }
             }
             catch (Exception)
             {
-                _is_available = TriStateBool.False;
+                is_available = TriStateBool.False;
+            }
+
+            lock (this)
+            {
+                if (sp == _sp)
+                    _is_available = is_available;
             }
         }
     }

@@ -244,7 +244,7 @@ namespace Utils
             int milliseconds = timeSpan.Milliseconds;
 
             // Days are truncated toward zero and every part is made positive. The sign is written
-            // once below.
+            // once below, with no space after it: spaces go between units only.
             TimeSpan span = new TimeSpan(Math.Abs(days), Math.Abs(hours), Math.Abs(minutes), Math.Abs(seconds), Math.Abs(milliseconds));
 
             StringBuilder result = new StringBuilder();
@@ -260,7 +260,7 @@ namespace Utils
 
             if ((span.Hours > 0) && ((unit_num < num_units) || !(num_units > 0)))
             {
-                if (result.Length > 0)
+                if (unit_num > 0)
                     result.Append(" ");
                 
                 result.Append(span.Hours + " h");
@@ -269,7 +269,7 @@ namespace Utils
 
             if ((span.Minutes > 0) && ((unit_num < num_units) || !(num_units > 0)))
             {
-                if (result.Length > 0)
+                if (unit_num > 0)
                     result.Append(" ");
                 
                 result.Append(span.Minutes + "'");
@@ -278,9 +278,9 @@ namespace Utils
 
             // Seconds appear when nonzero, or as 0" when nothing else would be printed. A zero
             // span gives 0".
-            if (((span.Seconds > 0) || ((result.Length == 0) && (span.Milliseconds == 0))) && ((unit_num < num_units) || !(num_units > 0)))
+            if (((span.Seconds > 0) || ((unit_num == 0) && (span.Milliseconds == 0))) && ((unit_num < num_units) || !(num_units > 0)))
             {
-                if (result.Length > 0)
+                if (unit_num > 0)
                     result.Append(" ");
 
                 result.Append(span.Seconds + "\"");
@@ -289,7 +289,7 @@ namespace Utils
 
             if ((span.Milliseconds > 0) && ((unit_num < num_units) || !(num_units > 0)))
             {
-                if (result.Length > 0)
+                if (unit_num > 0)
                     result.Append(" ");
 
                 result.Append(span.Milliseconds + " ms");
@@ -377,6 +377,9 @@ namespace Utils
                 else
                 {
                     End = strSource.IndexOf(strEnd, Start);
+                    // An end marker found only before the start marker counts as no markers.
+                    if (End < 0)
+                        return string.Empty;
 
                     int SecondHalfStart = End + strEnd.Length;
                     int SecondHalfEnd = strSource.Length;

@@ -97,8 +97,9 @@ namespace Utils
                 return formattableArg.ToString(format, formatProvider);
             }
 
-            // Values that are not IFormattable ignore the format string.
-            return arg.ToString();
+            // Values that are not IFormattable ignore the format string. A null value gives an
+            // empty string, as in string.Format.
+            return arg?.ToString() ?? string.Empty;
         }
     }
 }

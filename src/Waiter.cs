@@ -138,9 +138,10 @@ namespace Utils
                     num_millis = Math.Max(0, (int)Math.Ceiling(end_minus_curr));
                 }
 
+                // Sleeps at most 10 ms at a time, so messages are pumped all through a long wait.
                 if (num_millis > 0)
                 {
-                    Thread.Sleep(num_millis);
+                    Thread.Sleep(Math.Min(num_millis, 10));
                 }
             }
         }

@@ -57,6 +57,20 @@ namespace Utils.Tests
             holder.Join();
             Assert.True(limited.TryEnter(100));
             limited.Exit();
+
+            // A caller waiting for the lock holds back no other: the one past the queue is
+            // refused at once.
+            var two = new LockLimitedQueue(2);
+            using var release_two = new ManualResetEventSlim();
+            Thread holder_two = HoldLock(two, release_two);
+            Task<bool> waiting = Task.Run(() => { bool got = two.TryEnter(3000); if (got) two.Exit(); return got; });
+            Assert.True(SpinWait.SpinUntil(() => two.counter == 2, 5000));
+            var refused = System.Diagnostics.Stopwatch.StartNew();
+            Assert.False(two.TryEnter(3000));
+            Assert.InRange(refused.ElapsedMilliseconds, 0, 1000);
+            release_two.Set();
+            holder_two.Join();
+            Assert.True(waiting.Result);
         }
     }
 
@@ -158,6 +172,7 @@ namespace Utils.Tests
             Assert.StartsWith("-", negative);
             Assert.EndsWith("1 h", negative);
             Assert.Equal("", StringUtils.ReplaceBetween("abc", "[", "]", "Y"));
+            Assert.Equal("", StringUtils.ReplaceBetween("]a[b", "[", "]", "Y"));
             Assert.Equal("aY\r\n", StringUtils.ReplaceBetween("a[xyz", "[", "", "Y"));
             Assert.Throws<NullReferenceException>(() => StringUtils.RemoveNonNumericChars(null));
         }
@@ -198,6 +213,12 @@ namespace Utils.Tests
             Assert.Equal("1.0GiB", string.Format(size, "{0:fs1}", 1073741824L));
             Assert.Equal("7", string.Format(size, "{0:fs}", "7"));
             Assert.Equal("{0:N2}MiB", size.GetFormatString("fs", 1048576));
+
+            // An infinite speed keeps its own text; a null value gives an empty string.
+            Assert.Equal(double.PositiveInfinity.ToString() + "/s", FileInfoFormatString.GetReadableSpeed(double.PositiveInfinity));
+            Assert.Equal("[]", string.Format(time, "[{0}]", (object)null));
+            Assert.Equal("[]", string.Format(frequency, "[{0}]", (object)null));
+            Assert.Equal("[]", string.Format(size, "[{0}]", (object)null));
         }
     }
 
@@ -234,6 +255,13 @@ namespace Utils.Tests
             var blocking = System.Diagnostics.Stopwatch.StartNew();
             Waiter.BlockingWait(50);
             Assert.True(blocking.ElapsedMilliseconds >= 45);
+
+            // A long wait keeps pumping: a message posted during it runs well before its end.
+            long ran_at = 0;
+            blocking.Restart();
+            Task.Run(() => { Thread.Sleep(100); control.BeginInvoke(new Action(() => ran_at = blocking.ElapsedMilliseconds)); });
+            Waiter.BlockingWait(1500);
+            Assert.InRange(ran_at, 1, 1000);
         }
     }
 }

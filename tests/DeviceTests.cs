@@ -17,6 +17,8 @@ namespace Utils.Tests
             ManagementObject.ClearRegistered();
             Register("Win32_USBHub", "DeviceID", @"USB\VID_0403&PID_6001\A1");
             Register("Win32_USBHub", "DeviceID", @"USB\VID_1234&PID_0001\B2");
+            // A device with no name is skipped, and those after it are still found.
+            Register("Win32_PnPEntity", "Name", null);
             Register("Win32_PnPEntity", "Name", "USB Serial Port (COM3)");
             try
             {

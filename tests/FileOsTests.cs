@@ -162,7 +162,8 @@ namespace Utils.Tests
             int stamp_offset = BitConverter.ToInt32(image, 60) + 8;
             int stamp = BitConverter.ToInt32(image, stamp_offset);
             BitConverter.GetBytes(stamp - 86400).CopyTo(image, stamp_offset);
-            string older_path = Path.Combine(folder.path, "older.dll");
+            // Its folder's name holds a '#' and a '%', which the assembly folder keeps.
+            string older_path = Path.Combine(Directory.CreateDirectory(Path.Combine(folder.path, "a#%41")).FullName, "older.dll");
             File.WriteAllBytes(older_path, image);
             Assembly older = Assembly.LoadFile(older_path);
             Assert.Equal(older_path, older.Location);
@@ -170,6 +171,7 @@ namespace Utils.Tests
             Assert.True(OsUtils.SecondAssemblyIsNewer(older, Library));
             Assert.False(OsUtils.SecondAssemblyIsNewer(Library, older));
             Assert.Equal(Path.GetDirectoryName(Library.Location), OsUtils.GetAssemblyDirectory());
+            Assert.Equal(Path.GetDirectoryName(older_path), older.GetType(typeof(OsUtils).FullName).GetMethod(nameof(OsUtils.GetAssemblyDirectory)).Invoke(null, null));
         }
     }
 

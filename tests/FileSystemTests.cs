@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Utils.FileSystem;
 using Utils.FileSystem.Generics;
 using Xunit;
@@ -30,6 +31,14 @@ namespace Utils.Tests
             Assert.True(SpinWait.SpinUntil(() => contents.folder_content.filtered_content.files.Contains(added), 10000));
             Assert.True(SpinWait.SpinUntil(() => { lock (updates) return updates.Any(u => u.files.Contains(added)); }, 5000));
             Assert.Equal(folder.path, contents.path);
+
+            // A folder that can't be read gives false and frees the lock for later scans.
+            string moved = folder.path + "_moved";
+            Directory.Move(folder.path, moved);
+            Assert.False(contents.UpdateContentListBlocking());
+            Directory.Move(moved, folder.path);
+            Task<bool> rescan = Task.Run(contents.UpdateContentListBlocking);
+            Assert.True(rescan.Wait(5000) && rescan.Result);
 
             // The finalizer's EventsPause may run after the runtime has finalized the watcher.
             var watched = new WatchedFolder(folder.path, false, "");

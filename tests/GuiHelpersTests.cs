@@ -34,18 +34,20 @@ namespace Utils.Tests
         public void Font_GrowsToFitOrShrinksWhenTooBig()
         {
             using var form = new Form();
-            var big = new Label { Text = "Hi", Width = 200, Height = 80, Font = new Font(FontFamily.GenericSansSerif, 8) };
-            var small = new Label { Text = "A long caption", Width = 60, Height = 20, Font = new Font(FontFamily.GenericSansSerif, 30) };
+            var big = new Label { Text = "Hi", Width = 200, Height = 80, Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold) };
+            var small = new Label { Text = "A long caption", Width = 60, Height = 20, Font = new Font(FontFamily.GenericSansSerif, 30, FontStyle.Italic) };
             form.Controls.AddRange(new Control[] { big, small });
             form.Show();
 
             GuiFontUtils.SizeSetBiggestThatFits(big);
             Assert.True(big.Font.SizeInPoints > 8);
+            Assert.True(big.Font.Bold);
             using (Graphics g = big.CreateGraphics())
                 Assert.True(g.MeasureString(big.Text, big.Font).Height <= big.Height);
 
             GuiFontUtils.SizeShrinkIfNecessary(small);
             Assert.True(small.Font.SizeInPoints < 30);
+            Assert.True(small.Font.Italic);
 
             float fitting = big.Font.SizeInPoints;
             GuiFontUtils.SizeShrinkIfNecessary(big);

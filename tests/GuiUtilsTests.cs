@@ -212,6 +212,8 @@ namespace Utils.Tests
             Assert.False(button.Visible);
             GuiUtils.RemoveControl(inner);
             Assert.Empty(panel.Controls);
+            // Removing it again, with no parent left, is ignored.
+            GuiUtils.RemoveControl(inner);
 
             GuiUtils.SetText(c.text, "a1-b2");
             GuiUtils.RemoveNonNumericChars(c.text);

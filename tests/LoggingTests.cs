@@ -106,6 +106,16 @@ namespace Utils.Tests
                 Logger.Trace("named");
                 logger.Flush();
                 Assert.Contains("named", File.ReadAllText(Path.Combine(folder.path, "bar.txt")));
+
+                // A file that can't be written loses its lines, and the writer goes on.
+                Directory.CreateDirectory(Path.Combine(folder.path, "denied.log"));
+                logger.LogFileNamePattern = "denied.log";
+                Logger.Trace("denied");
+                logger.Flush();
+                logger.LogFileNamePattern = "bar.txt";
+                Logger.Trace("after denied");
+                logger.Flush();
+                Assert.Contains("after denied", File.ReadAllText(Path.Combine(folder.path, "bar.txt")));
             }
             finally
             {

@@ -249,8 +249,10 @@ public event Action<LoggerConfig>? OnConfigChanged;
         {
             // When the queue is full, the oldest entry is removed so the newest line gets the
             // slot.
-            _queue.TryTake(out _);      // drop oldest
-            _queue.TryAdd(line);        // ora c’è spazio
+            _queue.TryTake(out var oldest);      // drop oldest
+            // A Flush marker is not dropped: it goes back behind the queued lines, and this line is
+            // dropped in its place, so the Flush still completes.
+            _queue.TryAdd(oldest is FlushRequest ? oldest : line);        // ora c’è spazio
         }
     }
 
@@ -334,10 +336,11 @@ public event Action<LoggerConfig>? OnConfigChanged;
             // changes. The directory is checked on every call for that reason.
             path = Path.GetFullPath(_config.GetResolvedFilePath());
         }
-        catch (ArgumentException)
+        catch (Exception e) when (e is ArgumentException || e is UnauthorizedAccessException)
         {
-            // An invalid path, such as an empty folder, keeps the previous _file_path. Nothing is
-            // logged: the writer calls this before every line, so each line would queue another.
+            // An invalid path, such as an empty folder, or a folder that can't be created keeps
+            // the previous _file_path. Nothing is logged: the writer calls this before every
+            // line, so each line would queue another.
             return;
         }
 
@@ -351,7 +354,7 @@ public event Action<LoggerConfig>? OnConfigChanged;
                 if (!File.Exists(_file_path))
                     File.Create(_file_path).Close();
             }
-            catch (IOException) { /* file may be locked */ }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { /* file may be locked or denied */ }
             _file_size = ByteSizeLib.ByteSize.FromBytes(Utils.FileSystem.FileUtils.FileSize(_file_path));
             // The old watcher is detached and disposed first, so events for the previous file no
             // longer update _file_size.
@@ -392,9 +395,10 @@ public event Action<LoggerConfig>? OnConfigChanged;
         var ext = Path.GetExtension(_file_path);
         var zipPath = Path.Combine(archiveDir, baseName + ".zip");
 
+        ZipStorer zip = null;
         try
         {
-            ZipStorer zip = File.Exists(zipPath)
+            zip = File.Exists(zipPath)
                 ? ZipStorer.Open(zipPath, FileAccess.ReadWrite)
                 : ZipStorer.Create(zipPath, $"Archived logs for {baseName}");
 
@@ -416,7 +420,7 @@ public event Action<LoggerConfig>? OnConfigChanged;
                 i++;
             }
 
-            zip.AddFile(ZipStorer.Compression.Store, _file_path, candidate, "Archived log");
+            zip.AddFile(ZipStorer.Compression.Deflate, _file_path, candidate, "Archived log");
             zip.Close();
 
             // The log is deleted only after the zip is closed, and the next append recreates it.
@@ -433,6 +437,11 @@ public event Action<LoggerConfig>? OnConfigChanged;
         catch (UnauthorizedAccessException uaEx)
         {
             Utils.Logging.Logger.Error(uaEx);
+        }
+        finally
+        {
+            // Closing again after the Close above does nothing; after an error it frees the zip.
+            zip?.Close();
         }
     }
     private void WriterLoop()
@@ -463,6 +472,11 @@ public event Action<LoggerConfig>? OnConfigChanged;
                     catch (IOException ioEx)
                     {
                         Utils.Logging.Logger.Error(ioEx);
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        // A denied file loses this line and the writer goes on. Nothing is logged:
+                        // an error line would go to the same file and be denied in turn.
                     }
                 }
             }

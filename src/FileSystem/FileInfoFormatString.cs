@@ -131,13 +131,17 @@ namespace Utils.FileSystem
 
             try
             {
-                // Values outside the decimal range throw OverflowException, which this catch does
-                // not handle.
                 size = Convert.ToDecimal(arg);
             }
             catch (InvalidCastException)
             {
                 return defaultFormat(format, arg, formatProvider);
+            }
+            catch (OverflowException)
+            {
+                // Values outside the decimal range, such as an infinite or NaN speed, keep their
+                // own text, e.g. "Infinity".
+                return defaultFormat(null, arg, formatProvider);
             }
 
             string suffix;
@@ -189,8 +193,8 @@ namespace Utils.FileSystem
             {
                 return formattableArg.ToString(format, formatProvider);
             }
-            // Throws NullReferenceException when arg is null.
-            return arg.ToString();
+            // A null value gives an empty string, as in string.Format.
+            return arg?.ToString() ?? string.Empty;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Utils.FileSystem
 {
@@ -99,12 +100,22 @@ namespace Utils.FileSystem
         public bool UpdateContentListBlocking()
         {
             var ret_val = false;
-            // Only one scan runs at a time. A call that finds the lock held returns false without
-            // scanning.
+            // Only one scan runs at a time. A call that finds the lock held waits for it, then
+            // scans. A folder that can't be read, e.g. deleted, returns false and frees the lock.
             if (_update_lock.TryEnter())
             {
-                _filter.SetContent(_folder_watcher.GetContents());
-                _update_lock.Exit();
+                try
+                {
+                    _filter.SetContent(_folder_watcher.GetContents());
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    return ret_val;
+                }
+                finally
+                {
+                    _update_lock.Exit();
+                }
                 _contents_are_valid = true;
                 ret_val = true;
                 if (_update_lock.counter == 0)
@@ -118,7 +129,8 @@ namespace Utils.FileSystem
 
         private void _folder_watcher_OnLocalFolderContentChanged(WatchedFolderContentChangedEventArgs obj)
         {
-            // Each change starts its own thread. Overlapping threads fall out at TryEnter.
+            // Each change starts its own thread. Overlapping threads wait at TryEnter and scan in
+            // turn.
             new System.Threading.Thread(() => UpdateContentListBlocking()).Start();
         }
     }

@@ -135,12 +135,13 @@ namespace Utils.Logging.Controls
 
         /// <summary>
         /// Save and Stop are kept mutually exclusive: exactly one of them is visible at any time.
+        /// The Open links stay enabled once a log is started, so a stopped log can still be opened.
         /// </summary>
         private void SetStateDependantUi()
         {
             SetLoggingIndicator();
-            GuiUtils.SetControlEnabledState(linkLabelOpenFile, _log != null && _log.is_logging);
-            GuiUtils.SetControlEnabledState(linkLabelOpenFolder, _log != null && _log.is_logging);
+            GuiUtils.SetControlEnabledState(linkLabelOpenFile, _log != null);
+            GuiUtils.SetControlEnabledState(linkLabelOpenFolder, _log != null);
             GuiUtils.SetControlVisibility(buttonSave, _log == null || !_log.is_logging);
             GuiUtils.SetControlVisibility(buttonStop, _log != null && _log.is_logging);
         }
