@@ -90,7 +90,7 @@ namespace Utils
                 }
                 catch (Exception ex)
                 {
-                    Utils.Logging.Logger.Error(ex, "ClearChart");
+                    Utils.Logging.Logger.Error(ex);
                     return;
                 }
 
@@ -606,7 +606,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "CloseForm");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -690,7 +690,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "SetSelectedTab");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -732,7 +732,7 @@ namespace Utils
             }
             catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
             {
-                Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "CallMethodThatUpdatesControlUI");
+                Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
             }
 
             return state;
@@ -773,7 +773,7 @@ namespace Utils
             }
             catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
             {
-                Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "CallMethodThatUpdatesControlUI");
+                Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
             }
 
             return state;
@@ -844,7 +844,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "SetText");
+                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
                 }
         }
 
@@ -956,7 +956,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "SetControlBackcolor");
+                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
                 }
         }
 
@@ -1082,7 +1082,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "SetControlEnabledState");
+                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
                 }
             }
         }
@@ -1192,7 +1192,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "SetControlVisibility");
+                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
                 }
         }
         #endregion
@@ -1264,7 +1264,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate disposed object", "SetControlCheckedState");
+                    Utils.Logging.Logger.Trace("Tried to manipulate disposed object");
                 }
         }
         #endregion
@@ -1476,7 +1476,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "CheckedListBoxSetItems");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -1504,7 +1504,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "CheckedListBoxAddItem");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -1543,7 +1543,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "ListBoxSetSelected");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -1600,7 +1600,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "ListBoxSetSelectedIndex");
+                Utils.Logging.Logger.Error(ex);
             }
 
             return status;
@@ -1963,7 +1963,7 @@ namespace Utils
                 }
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
-                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object", "AppendText");
+                    Utils.Logging.Logger.Trace("Tried to manipulate a disposed object");
                 }
 
         }
@@ -2009,7 +2009,7 @@ namespace Utils
                 catch (Exception ex) when (ex is ObjectDisposedException || ex is System.ComponentModel.InvalidAsynchronousStateException)
                 {
                     // Logged at Debug, not Trace like the other disposal handlers.
-                    Utils.Logging.Logger.Debug("Tried to manipulate a disposed object", "AppendText");
+                    Utils.Logging.Logger.Debug("Tried to manipulate a disposed object");
                 }
         }
 
@@ -2175,7 +2175,7 @@ namespace Utils
             catch (Exception ex)
             {
                 // Any failure, including in the marshalled call, is logged and swallowed.
-                Utils.Logging.Logger.Error(ex, "SetControlBackcolor");
+                Utils.Logging.Logger.Error(ex);
             }
         }
 
@@ -2379,7 +2379,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "SetControlVisibility");
+                Utils.Logging.Logger.Error(ex);
             }
         }
         #endregion

@@ -208,7 +208,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Logging.Logger.Error(ex, "GetSystemDevices", "C:\\jenkins_home\\workspace\\.NET_Utils\\utils\\Utils\\OsUtils.cs");
+                Logging.Logger.Error(ex);
             }
 
             return device_list;
@@ -351,7 +351,7 @@ namespace Utils
             }
             catch (Exception ex)
             {
-                Utils.Logging.Logger.Error(ex, "GetRamUsedByThisApplication", "C:\\jenkins_home\\workspace\\.NET_Utils\\utils\\Utils\\OsUtils.cs");
+                Utils.Logging.Logger.Error(ex);
                 bytes = 0;
                 success = true; // ignore errors and continue execution
             }
