@@ -126,18 +126,18 @@ namespace Utils
 
         public static bool IsTextArrayAndValidXmlValue(byte[] data)
         {
-            String base64String;
+            String text;
             string cleanString;
             bool retVal = false;
 
             if (IsAsciiArray(data))
             {
-                base64String = Encoding.ASCII.GetString(data);
+                text = Encoding.ASCII.GetString(data);
                 string regexIllegalXmlChars_XML_1_0 = @"[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\u10000-u10FFFF]";
-                cleanString = Regex.Replace(base64String, regexIllegalXmlChars_XML_1_0, "");
+                cleanString = Regex.Replace(text, regexIllegalXmlChars_XML_1_0, "");
 
                 // Equal only if the regex removed nothing, meaning every character was allowed.
-                retVal = (0 == String.Compare(cleanString, base64String, false));
+                retVal = (0 == String.Compare(cleanString, text, false));
             }
 
             return retVal;

@@ -8,7 +8,7 @@ namespace Utils
     public class FrequencyFormatProvider : IFormatProvider, ICustomFormatter
     {
         public const string NOT_A_NUMBER = "NAN";
-        private const string fileSizeFormat = "f";
+        private const string frequencyFormat = "f";
         private static readonly decimal OneKilo = 1000;
         private static readonly decimal OneMega = 1000000;
         private static readonly decimal OneGiga = 1000000000;
@@ -24,7 +24,7 @@ namespace Utils
         public string Format(string format, object arg, IFormatProvider formatProvider)
         {
             // Any other format, including ordinary "F6", is handed to the default formatting.
-            if (format == null || !format.StartsWith(fileSizeFormat))
+            if (format == null || !format.StartsWith(frequencyFormat))
             {
                 return defaultFormat(format, arg, formatProvider);
             }
@@ -34,13 +34,13 @@ namespace Utils
                 return defaultFormat(format, arg, formatProvider);
             }
 
-            decimal size;
+            decimal frequency;
 
             try
             {
                 // Non-numeric objects fall through to default formatting; overflow or a bad
                 // numeric string gives "NAN".
-                size = Convert.ToDecimal(arg);
+                frequency = Convert.ToDecimal(arg);
             }
             catch (InvalidCastException)
             {
@@ -54,19 +54,19 @@ namespace Utils
             string suffix;
 
             // Example: 2 450 000 000 gives 2.45 with " GHz".
-            if (size >= OneGiga)
+            if (frequency >= OneGiga)
             {
-                size /= OneGiga;
+                frequency /= OneGiga;
                 suffix = " GHz";
             }
-            else if (size >= OneMega)
+            else if (frequency >= OneMega)
             {
-                size /= OneMega;
+                frequency /= OneMega;
                 suffix = " MHz";
             }
-            else if (size >= OneKilo)
+            else if (frequency >= OneKilo)
             {
-                size /= OneKilo;
+                frequency /= OneKilo;
                 suffix = " kHz";
             }
             else
@@ -74,7 +74,7 @@ namespace Utils
                 suffix = " Hz";
             }
 
-            decimal dCopy = size;
+            decimal dCopy = frequency;
             int decimalPlaces = 0;
             // Counts the significant decimals, e.g. 2.45 gives 2, and uses them when the format
             // gives no precision.
@@ -92,7 +92,7 @@ namespace Utils
             }
 
             // "N" adds group separators using the current culture, not formatProvider.
-            return string.Format("{0:N" + precision + "}{1}", size, suffix);
+            return string.Format("{0:N" + precision + "}{1}", frequency, suffix);
         }
 
         private static string defaultFormat(string format, object arg, IFormatProvider formatProvider)

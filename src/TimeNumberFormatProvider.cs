@@ -11,7 +11,7 @@ namespace Utils
     /// </summary>
     public class TimeNumberFormatProvider : IFormatProvider, ICustomFormatter
     {
-        private const string fileSizeFormat = "t";
+        private const string timeFormat = "t";
 
         //----------------------------------------------------
 
@@ -31,7 +31,7 @@ namespace Utils
 
         public string Format(string format, object arg, IFormatProvider formatProvider)
         {
-            if ((format == null) || (!(format.StartsWith(fileSizeFormat))))
+            if ((format == null) || (!(format.StartsWith(timeFormat))))
             {
                 return defaultFormat(format, arg, formatProvider);
             }
