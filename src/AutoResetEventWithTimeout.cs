@@ -53,7 +53,6 @@ namespace Utils
             // result.
             _timeout_hit = false;
             _autoreset_is_set = false;
-            bool got_signal = false;
 
             using (_ring_ring = new AutoResetEvent(false))
             {

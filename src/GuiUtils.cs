@@ -577,8 +577,7 @@ namespace Utils
         /// </summary>
         public static bool UiElementCanBeManipulated(System.Windows.Forms.Control control)
         {
-            System.Windows.Forms.Form type;
-            return UiElementCanBeManipulated(control, out type);
+            return UiElementCanBeManipulated(control, out _);
         }
 
         /// <summary>
@@ -1917,8 +1916,7 @@ namespace Utils
         /// <param name="text_box">textBox a validar</param>
         public static void RemoveNonNumericChars(System.Windows.Forms.TextBoxBase text_box)
         {
-            System.Windows.Forms.Form form;
-            if (!UiElementCanBeManipulated(text_box, out form))
+            if (!UiElementCanBeManipulated(text_box, out _))
                 return;
 
             int value;
@@ -1935,8 +1933,7 @@ namespace Utils
         /// <param name="text_box">textBox a validar</param>
         public static void RemoveNonHexChars(System.Windows.Forms.TextBoxBase text_box)
         {
-            System.Windows.Forms.Form form;
-            if (!UiElementCanBeManipulated(text_box, out form))
+            if (!UiElementCanBeManipulated(text_box, out _))
                 return;
 
             // Written back through SetText, which only assigns when the text changed.
@@ -2027,8 +2024,7 @@ namespace Utils
         /// <param name="is_read_only">novo estado</param>
         public static void SetTextBoxReadOnlyState(System.Windows.Forms.TextBox text_box, bool is_read_only)
         {
-            System.Windows.Forms.Form form;
-            if (!UiElementCanBeManipulated(text_box, out form))
+            if (!UiElementCanBeManipulated(text_box, out _))
                 return;
 
             if (!text_box.InvokeRequired)
@@ -2049,8 +2045,7 @@ namespace Utils
         /// <param name="text_box"></param>
         public static void ScrollTextBoxToLastData(System.Windows.Forms.TextBoxBase text_box)
         {
-            System.Windows.Forms.Form form;
-            if (!UiElementCanBeManipulated(text_box, out form))
+            if (!UiElementCanBeManipulated(text_box, out _))
                 return;
 
             if (!text_box.InvokeRequired)
@@ -2097,8 +2092,7 @@ namespace Utils
         /// <returns></returns>
         public static bool UiElementCanBeManipulated(System.Windows.Forms.ToolStripItem tool_strip)
         {
-            System.Windows.Forms.Form t;
-            return UiElementCanBeManipulated(tool_strip, out t);
+            return UiElementCanBeManipulated(tool_strip, out _);
         }
 
         /// <summary>

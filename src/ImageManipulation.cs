@@ -62,8 +62,8 @@ namespace Utils {
             float ratio1 = 0.0f;
             float ratio2 = 0.0f;
 
-            ratio1 = (float)newWidth / (float)origWidth;
-            ratio2 = (float)newHeight / (float)origHeight;
+            ratio1 = (float)newWidth / origWidth;
+            ratio2 = (float)newHeight / origHeight;
 
             // The tighter axis sets the ratio, and the padding goes on the other axis.
             // Convert.ToInt16 throws if the offset exceeds short range.
@@ -118,8 +118,8 @@ namespace Utils {
             float ratio1 = 0.0f;
             float ratio2 = 0.0f;
 
-            ratio1 = (float)newWidth / (float)origWidth;
-            ratio2 = (float)newHeight / (float)origHeight;
+            ratio1 = (float)newWidth / origWidth;
+            ratio2 = (float)newHeight / origHeight;
 
             destX = 0;
             destY = 0;

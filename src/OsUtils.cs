@@ -272,10 +272,9 @@ namespace Utils
 
         public static string GetAssemblyDirectory()
         {
-            string codeBase = Assembly.GetExecutingAssembly().Location;
             // Location is already a file path, so it is not read as a URI, which would cut it at a
             // '#' or decode a '%'.
-            string path = codeBase;
+            string path = Assembly.GetExecutingAssembly().Location;
 
             return Path.GetDirectoryName(path);
         }

@@ -68,7 +68,7 @@ namespace Utils
         {
             // Any nonzero state counts as a result, so TriStateBool.Unknown must stay the zero
             // value.
-            return ((int)_is_available != 0);
+            return (_is_available != 0);
         }
 
         //------------------------------------------

@@ -367,10 +367,7 @@ namespace Utils
 
                 if (strEnd == string.Empty)
                 {
-                    End = strSource.Length;
-
                     string part1 = strSource.Substring(0, Start - strStart.Length);
-                    string part2 = strSource.Substring(Start, End - Start);
                     
                     strNew = part1 + strReplace + "\r\n";
                 }
@@ -386,7 +383,6 @@ namespace Utils
 
                     string part1 = strSource.Substring(0, Start - strStart.Length);
                     string part2 = strSource.Substring(SecondHalfStart, SecondHalfEnd - SecondHalfStart);                                        
-                    string part3 = strSource.Substring(Start, End - Start);
 
                     strNew = part1 + strReplace + part2;
                 }

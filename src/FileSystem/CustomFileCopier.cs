@@ -39,7 +39,7 @@ namespace Utils.FileSystem
                         totalBytes += currentBlockSize;
                         // For a 3 MiB file the reports are about 33.3, 66.7 and 100; an empty file
                         // never enters the loop and gets no report.
-                        double persentage = (double)totalBytes * 100.0 / fileLength;
+                        double persentage = totalBytes * 100.0 / fileLength;
 
                         dest.Write(buffer, 0, currentBlockSize);
 
